@@ -1,0 +1,42 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xamarin.Forms;
+
+namespace LeaseMiles.Converters
+{
+    /// <summary>
+    /// Formats a decimal as currency in the current culture and appends the parameter as a suffix.
+    /// </summary>
+    public class CurrencyToStringConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is decimal doubleValue)
+            {
+                string text = string.Format("{0:C}{1}", doubleValue, parameter);
+                return text;
+            }
+            else
+            {
+                return string.Empty;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is string)
+            {
+                string val = value as string;
+                // Keeps only digits and dots before parsing: "$1,234.50" gives 1234.50. The sign
+                // is dropped, and text that does not parse gives 0.
+                val = Regex.Replace(val, @"[^0-9\.]+", "");
+                return decimal.TryParse(val, out decimal result) ? result : 0.0M;
+            }
+            else
+            {
+                return 0.0M;
+            }
+        }
+    }
+}
