@@ -4,6 +4,8 @@ using Xamarin.Forms.Xaml;
 using LeaseMiles.Pages;
 using LeaseMiles.Data;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
 namespace LeaseMiles
 {
     public partial class App : Application

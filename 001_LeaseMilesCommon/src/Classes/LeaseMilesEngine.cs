@@ -34,10 +34,7 @@ namespace LeaseMiles.Common.Classes
 
         private int CurrentAveragePerMonth => this.CurrentMilesUsed / Math.Max(this.MonthsInLease, 1);
 
-        /// <summary>
-        /// Divides before multiplying: 10000 / 12 = 833, times 36 = 29988, not 30000.
-        /// </summary>
-        private int LeaseTotalMiles => (int)this.lease.AnualMileage / 12 * this.lease.Length;
+        private int LeaseTotalMiles => this.lease.AnualMileage * this.lease.Length / 12;
 
         /// <summary>
         /// 36 months from Jan 1 2020 is 1096 days, counting the leap day.

@@ -5,6 +5,7 @@ namespace LeaseMiles.Common.Model
     /// </summary>
     public enum DeviceSize
     {
+        XSmall,
         Small,
         Medium,
         Large,

@@ -6,6 +6,16 @@ namespace LeaseMiles.Common.Model
     /// </summary>
     public class LeaseDetail
     {
+        /// <summary>
+        /// Which figure a converter parameter picks; views pass it as a boxed int.
+        /// </summary>
+        public enum MilesTypes
+        {
+            Daily,
+            Monthly,
+            Total
+        }
+
         public Lease Lease { get; set; }
         public int SafeReading { get; set; }
         public int CurrentMilesPerDay { get; set; }

@@ -96,7 +96,7 @@ namespace LeaseMiles.Pages
                     MainTableView.HeaderHeight = 30;
                     MainTableView.FooterHeight = 25;
                     break;
-                case DeviceSize.Regular:
+                case DeviceSize.Medium:
                     MainTableView.HeaderHeight = 29;
                     break;
                 case DeviceSize.Large:
