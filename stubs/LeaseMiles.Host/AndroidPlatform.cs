@@ -198,12 +198,14 @@ namespace LeaseMiles.Host
             }
 
             if (dialogs.Count > 0 && dialogs.Peek() is AlertArguments alert)
-                output.WriteLine($"! {alert.Title}: {alert.Message} [{alert.Accept}] [{alert.Cancel}]");
+                output.WriteLine($"! {alert.Title}: {alert.Message} " + Choices(alert.Accept, alert.Cancel));
             else if (dialogs.Count > 0 && dialogs.Peek() is ActionSheetArguments sheet)
-                output.WriteLine($"! {sheet.Title}: " + string.Join(" ", sheet.Buttons.Select(x => $"[{x}]")) + $" [{sheet.Cancel}]");
+                output.WriteLine($"! {sheet.Title}: " + Choices(sheet.Buttons.Append(sheet.Destruction).Append(sheet.Cancel).ToArray()));
 
             output.WriteLine();
         }
+
+        private static string Choices(params string[] choices) => string.Join(" ", choices.Where(x => x != null).Select(x => $"[{x}]"));
 
         private static string Describe(Element element)
         {
