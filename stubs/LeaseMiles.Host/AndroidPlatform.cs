@@ -76,6 +76,8 @@ namespace LeaseMiles.Host
 
         private Page Screen => ShownPage is NavigationPage navigation ? navigation.CurrentPage : ShownPage;
 
+        private MilesTableView Table => Views(Screen).OfType<MilesTableView>().FirstOrDefault();
+
         private static void Show(Page page)
         {
             page.IsPlatformEnabled = true;
@@ -104,8 +106,7 @@ namespace LeaseMiles.Host
                 case "quit":
                     return false;
                 case "press":
-                    var table = Views(Screen).OfType<MilesTableView>().FirstOrDefault();
-                    var cells = table?.Root.SelectMany(x => x).SelectMany(Views) ?? Enumerable.Empty<Element>();
+                    var cells = Table?.Root.SelectMany(x => x).SelectMany(Views) ?? Enumerable.Empty<Element>();
                     Views(Screen).Concat(cells).OfType<Button>().FirstOrDefault(x => x.Text == text)?.SendClicked();
                     break;
                 case "link":
@@ -123,7 +124,7 @@ namespace LeaseMiles.Host
 
         private void RowCommand(string command, int section, int row, string text)
         {
-            var table = Views(Screen).OfType<MilesTableView>().First();
+            var table = Table;
             var cell = table.Root[section][row];
             var views = Views(cell).ToList();
 
@@ -186,7 +187,7 @@ namespace LeaseMiles.Host
         {
             output.WriteLine("== " + string.Join(" | ", Views(Screen).Select(Describe).Where(x => x != null)));
 
-            var table = Views(Screen).OfType<MilesTableView>().FirstOrDefault();
+            var table = Table;
             for (int section = 0; table != null && section < table.Root.Count; section++)
             {
                 output.WriteLine($"{section} {table.Root[section].Title}");
