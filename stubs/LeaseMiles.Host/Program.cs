@@ -1,6 +1,7 @@
 // Stands in for the Android platform: the activity that starts the app and the system that
 // hands it taps, typing and links, read here as commands from standard input.
 using System;
+using System.Globalization;
 using System.IO;
 using LeaseMiles.Common.Model;
 
@@ -21,6 +22,7 @@ namespace LeaseMiles.Host
                     case "--data": data = args[i + 1]; break;
                     case "--cloud": cloud = args[i + 1]; break;
                     case "--size": size = Enum.Parse<DeviceSize>(args[i + 1], true); break;
+                    case "--locale": CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo(args[i + 1]); break;
                     default: throw new ArgumentException($"Unknown option {args[i]}");
                 }
             }

@@ -52,6 +52,10 @@ namespace LeaseMiles.Tests
             Assert.Contains("1.0 Current | 12,000 (Red)", page);
 
             Assert.Contains("0.0 Current Reading | <12,000>", Phone.Run("", "--data", data));
+
+            // A reading typed as shown, with the locale's group separator.
+            string german = Phone.Last(Phone.Run("type 0 0 12.000\n", "--data", Phone.NewFolder(), "--locale", "de-DE"));
+            Assert.Contains("0.0 Current Reading | <12.000>", german);
         }
 
         [Fact]
@@ -117,6 +121,11 @@ namespace LeaseMiles.Tests
             Assert.Contains("1.2 Annual Mileage | <24,000>", pages[5]);
             Assert.Contains("1.1 Length (months) | <1>", pages[6]);
             Assert.Contains("2.1 Allowed | 2,000", pages[7]);
+
+            // Terms typed as shown in a locale with a decimal comma.
+            string german = Phone.Last(Phone.Run("press Settings\ntype 1 2 24.000\ntype 1 4 0,30 €\n", "--data", Phone.NewFolder(), "--locale", "de-DE"));
+            Assert.Contains("1.2 Annual Mileage | <24.000>", german);
+            Assert.Contains("1.4 Price per Extra Mile | <0,30 €>", german);
         }
 
         [Fact]
@@ -165,6 +174,11 @@ namespace LeaseMiles.Tests
             Phone.Run("press Settings\nimage 0 0\nYes\npress Done\n", "--data", otherData, "--cloud", cloud);
             phone.StandardInput.WriteLine();
             Assert.Contains("5.0 Work Car", Phone.ReadPage(phone));
+
+            // A sync that delivers no leases leaves a lease to take the reading.
+            File.WriteAllText(Path.Combine(cloud, "leases.json"), "[]");
+            phone.StandardInput.WriteLine("type 0 0 500");
+            Assert.Contains("0.0 Current Reading | <500>", Phone.ReadPage(phone));
             phone.StandardInput.Close();
             phone.WaitForExit();
         }

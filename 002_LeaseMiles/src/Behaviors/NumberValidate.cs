@@ -1,11 +1,13 @@
+using System;
+using System.Globalization;
 using Xamarin.Forms;
 using LeaseMiles.Controls;
 
 namespace LeaseMiles.Behaviors
 {
     /// <summary>
-    /// Clamps a finished entry to MinValue: text that is not an integer or is below the minimum is
-    /// replaced by the minimum itself.
+    /// Clamps a finished entry to MinValue: text that is not an integer, group separators allowed,
+    /// or is below the minimum is replaced by the minimum itself.
     /// </summary>
     public class NumberValidate : Behavior<MilesEntry>
     {
@@ -20,16 +22,19 @@ namespace LeaseMiles.Behaviors
 
         protected override void OnAttachedTo(MilesEntry bindable)
         {
-            // Copies the entry's binding context onto the behavior, so MinValue can be bound to
-            // the same view model as the entry.
-            bindable.BindingContextChanged += (sender, _) => BindingContext = ((Entry)sender).BindingContext;
+            bindable.BindingContextChanged += Bindable_BindingContextChanged;
             bindable.OnEditTextFinished += Bindable_OnEditTextFinished;
         }
 
         protected override void OnDetachingFrom(MilesEntry bindable)
         {
+            bindable.BindingContextChanged -= Bindable_BindingContextChanged;
             bindable.OnEditTextFinished -= Bindable_OnEditTextFinished;
         }
+
+        // Copies the entry's binding context onto the behavior, so MinValue can be bound to the
+        // same view model as the entry.
+        void Bindable_BindingContextChanged(object sender, EventArgs e) => BindingContext = ((Entry)sender).BindingContext;
 
         void Bindable_OnEditTextFinished(object sender, string value)
         {
@@ -37,7 +42,7 @@ namespace LeaseMiles.Behaviors
             if (MinValue == null)
                 return;
 
-            if (!int.TryParse(value, out int result) || result < MinValue)
+            if (!int.TryParse(value, NumberStyles.Integer | NumberStyles.AllowThousands, NumberFormatInfo.CurrentInfo, out int result) || result < MinValue)
                 ((MilesEntry)sender).Text = MinValue.ToString();
         }
     }

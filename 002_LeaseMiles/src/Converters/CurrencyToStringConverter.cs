@@ -28,10 +28,12 @@ namespace LeaseMiles.Converters
             if (value is string)
             {
                 string val = value as string;
-                // Keeps only digits and dots before parsing: "$1,234.50" gives 1234.50. The sign
-                // is dropped, and text that does not parse gives 0.
-                val = Regex.Replace(val, @"[^0-9\.]+", "");
-                return decimal.TryParse(val, out decimal result) ? result : 0.0M;
+                // Keeps only digits and the current culture's currency decimal separator before
+                // parsing: "$1,234.50" gives 1234.50. The sign is dropped, and text that does not
+                // parse gives 0.
+                var format = NumberFormatInfo.CurrentInfo;
+                val = Regex.Replace(val, $"[^0-9{Regex.Escape(format.CurrencyDecimalSeparator)}]+", "");
+                return decimal.TryParse(val, NumberStyles.Currency, format, out decimal result) ? result : 0.0M;
             }
             else
             {

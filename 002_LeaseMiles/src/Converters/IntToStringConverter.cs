@@ -33,11 +33,13 @@ namespace LeaseMiles.Converters
                 return 0;
 
             string value1 = value as string;
-            // Strips everything but digits and dots, then cuts at the first dot: "1,234.9 mi"
-            // gives 1234. A minus sign is lost, and text that does not parse gives 0.
-            value1 = Regex.Replace(value1, @"[^0-9\.]+", "");
+            // Strips everything but digits and the current culture's decimal separator, then cuts
+            // at that separator: "1,234.9 mi" gives 1234. A minus sign is lost, and text that does
+            // not parse gives 0.
+            string separator = NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
+            value1 = Regex.Replace(value1, $"[^0-9{Regex.Escape(separator)}]+", "");
 
-            int index = value1.IndexOf(".", StringComparison.Ordinal);
+            int index = value1.IndexOf(separator, StringComparison.Ordinal);
 
             if (index >= 0)
                 value1 = value1.Substring(0, index);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using LeaseMiles.Common.Classes;
@@ -139,9 +140,9 @@ namespace LeaseMiles.Pages
             var leaseNames = dataProvider?.GetItems()?.Select(x => x.Name)?.ToArray();
             var leaseName = await DisplayActionSheet("Select Lease", "Cancel", default, leaseNames);
 
-            // Only the cancel text is checked, so any other returned value, including null, is
-            // passed on as a lease name.
-            if (leaseName == "Cancel")
+            // A sheet dismissed without a choice returns null, which cancels as the cancel text
+            // does; any other returned value is passed on as a lease name.
+            if (leaseName == "Cancel" || leaseName == null)
             {
                 return;
             }
@@ -191,16 +192,17 @@ namespace LeaseMiles.Pages
                 editedText = "0";
             }
 
-            // Anything from the first "." onward is cut off, so "12345.6" becomes 12345; text that
-            // still fails to parse is stored as 0.
-            var index = editedText.IndexOf(".", StringComparison.OrdinalIgnoreCase);
+            // Anything from the current culture's decimal separator onward is cut off, so "12345.6"
+            // becomes 12345; group separators are allowed, and text that still fails to parse is
+            // stored as 0.
+            var index = editedText.IndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, StringComparison.OrdinalIgnoreCase);
             if (index >= 0)
             {
                 // Remove the decimal place and anything none integer from the string
                 editedText = editedText.Substring(0, index);
             }
 
-            ActiveLease.CurrentMileage = int.TryParse(editedText, out var tempMileage) ? tempMileage : 0;
+            ActiveLease.CurrentMileage = int.TryParse(editedText, NumberStyles.Integer | NumberStyles.AllowThousands, NumberFormatInfo.CurrentInfo, out var tempMileage) ? tempMileage : 0;
             OnPropertyChanged("ActiveLease");
 
             // Details are recomputed before the store update, so the page shows the new mileage
@@ -211,11 +213,11 @@ namespace LeaseMiles.Pages
 
         private void UpdateActiveLease(string name, bool updateSettings = true)
         {
-            // An empty name falls back to the first stored lease; FirstOrDefault returns null when
-            // the store is empty, and .Name then throws.
+            // An empty name falls back to the first stored lease; it stays null when the store is
+            // empty, as after a sync that delivers no leases.
             if (string.IsNullOrEmpty(name))
             {
-                name = dataProvider.GetItems().FirstOrDefault().Name;
+                name = dataProvider.GetItems().FirstOrDefault()?.Name;
             }
 
             if (updateSettings)
@@ -227,9 +229,11 @@ namespace LeaseMiles.Pages
             // The lookup reads settings rather than name, so when updateSettings is false the name
             // passed in is ignored.
             ActiveLease = dataProvider.GetItem(settings.ActiveLeaseName);
+            // With an empty store the page takes a new lease, as it does at the start, so a reading
+            // or the settings page has a lease to store.
             if (ActiveLease == null)
             {
-                ActiveLease = dataProvider.GetItems().FirstOrDefault();
+                ActiveLease = dataProvider.GetItems().FirstOrDefault() ?? new Lease();
             }
             UpdateActiveLeaseDetails();
         }

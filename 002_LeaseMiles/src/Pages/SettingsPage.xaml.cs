@@ -185,11 +185,11 @@ namespace LeaseMiles.Pages
             SectionLeases.Add(carButtonCell);
         }
 
-        private void OnRowClicked(object sender, (int sectionNumber, int rowNumber, string titleForCell) e)
+        private async void OnRowClicked(object sender, (int sectionNumber, int rowNumber, string titleForCell) e)
         {
             // Stores the outgoing lease before switching, so edits bound to it are kept. The
-            // tapped row's title is used to load the new active lease.
-            dataProvider.UpdateItem(SelectedLease);
+            // tapped row's title is used to load the new active lease once the save is done.
+            await dataProvider.UpdateItem(SelectedLease);
             SelectedLease = dataProvider.GetItem(e.titleForCell);
             SelectRowWithName(SelectedLease.Name);
         }
