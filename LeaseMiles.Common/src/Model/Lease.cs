@@ -9,9 +9,9 @@ namespace LeaseMiles.Common.Model
     public class Lease
     {
         public DateTime StartDate { get; set; } = DateTime.Now;
-        public int Length { get; set; } = 36;
-        public int AnualMileage { get; set; } = 10000;
-        public string Name { get; set; } = "Demo Car";
+        public int Length { get; set; } = Constants.LeaseDefault.Length;
+        public int AnualMileage { get; set; } = Constants.LeaseDefault.Mileage;
+        public string Name { get; set; } = Constants.LeaseDefault.Name;
         public int InitialOdometer { get; set; }
         public decimal PriceExtraMile { get; set; } = Constants.LeaseDefault.ExtraMileCost;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using LeaseMiles.Common.Constants;
 using LeaseMiles.Common.Model;
 using LeaseMiles.Common.Interfaces;
 using LeaseMiles.Common.Extensions;
@@ -78,9 +79,9 @@ namespace LeaseMiles.Data
 
         void LoadLocalDatabase()
         {
-            if ((Application.Current.Properties.ContainsKey("LeaseMilesData")))
+            if ((Application.Current.Properties.ContainsKey(Constant.LocalDatabaseKey)))
             {
-                leaseDatabase = JsonConvert.DeserializeObject<List<Lease>>(Application.Current.Properties["LeaseMilesData"] as string);
+                leaseDatabase = JsonConvert.DeserializeObject<List<Lease>>(Application.Current.Properties[Constant.LocalDatabaseKey] as string);
             }
             else
             {
@@ -110,13 +111,13 @@ namespace LeaseMiles.Data
         async Task SaveLocalDatabase()
         {
             string list = JsonConvert.SerializeObject(leaseDatabase);
-            if (Application.Current.Properties.ContainsKey("LeaseMilesData"))
+            if (Application.Current.Properties.ContainsKey(Constant.LocalDatabaseKey))
             {
-                Application.Current.Properties["LeaseMilesData"] = list;
+                Application.Current.Properties[Constant.LocalDatabaseKey] = list;
             }
             else
             {
-                Application.Current.Properties.Add("LeaseMilesData", list);
+                Application.Current.Properties.Add(Constant.LocalDatabaseKey, list);
             }
             await Application.Current.SavePropertiesAsync();
 

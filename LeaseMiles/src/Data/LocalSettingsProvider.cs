@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using LeaseMiles.Common.Constants;
 using LeaseMiles.Common.Interfaces;
 using LeaseMiles.Common.Model;
 using Newtonsoft.Json;
@@ -13,9 +14,9 @@ namespace LeaseMiles.Data
     {
         public Settings LoadSettings()
         {
-            if ((Application.Current.Properties.ContainsKey("SETTINGS")))
+            if ((Application.Current.Properties.ContainsKey(Constant.SettingsKey)))
             {
-                return JsonConvert.DeserializeObject<Settings>(Application.Current.Properties["SETTINGS"] as string);
+                return JsonConvert.DeserializeObject<Settings>(Application.Current.Properties[Constant.SettingsKey] as string);
             }
 
             // With nothing saved yet, a new Settings with its default values is returned.
@@ -30,13 +31,13 @@ namespace LeaseMiles.Data
         {
             string json = JsonConvert.SerializeObject(settings);
 
-            if (Application.Current.Properties.ContainsKey("SETTINGS"))
+            if (Application.Current.Properties.ContainsKey(Constant.SettingsKey))
             {
-                Application.Current.Properties["SETTINGS"] = json;
+                Application.Current.Properties[Constant.SettingsKey] = json;
             }
             else
             {
-                Application.Current.Properties.Add("SETTINGS", json);
+                Application.Current.Properties.Add(Constant.SettingsKey, json);
             }
             await Application.Current.SavePropertiesAsync();
         }

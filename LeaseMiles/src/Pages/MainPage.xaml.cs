@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using LeaseMiles.Common.Classes;
+using LeaseMiles.Common.Constants;
 using LeaseMiles.Common.Interfaces;
 using LeaseMiles.Common.Model;
 using Xamarin.Forms;
@@ -65,7 +66,7 @@ namespace LeaseMiles.Pages
 
             settings = settingsProvider.LoadSettings();
             cloudSyncProvider.RegisterForCloudChanges(Handle_CloudChanges);
-            MessagingCenter.Subscribe<object, string>(this, "URL_RECEIVED", Handle_UrlReceived);
+            MessagingCenter.Subscribe<object, string>(this, GlobalMessage.UrlReceived, Handle_UrlReceived);
 
             // Passes false because the name came from settings, so saving it back would only
             // rewrite the same value.
@@ -138,11 +139,11 @@ namespace LeaseMiles.Pages
             // The null-conditional chain lets a missing provider yield a null list instead of
             // throwing; the sheet then shows no lease names.
             var leaseNames = dataProvider?.GetItems()?.Select(x => x.Name)?.ToArray();
-            var leaseName = await DisplayActionSheet("Select Lease", "Cancel", default, leaseNames);
+            var leaseName = await DisplayActionSheet("Select Lease", Constant.ButtonCancel, default, leaseNames);
 
             // A sheet dismissed without a choice returns null, which cancels as the cancel text
             // does; any other returned value is passed on as a lease name.
-            if (leaseName == "Cancel" || leaseName == null)
+            if (leaseName == Constant.ButtonCancel || leaseName == null)
             {
                 return;
             }
