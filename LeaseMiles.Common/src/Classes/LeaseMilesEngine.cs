@@ -30,7 +30,7 @@ namespace LeaseMiles.Common.Classes
         /// <summary>
         /// Divisor clamped to 1 so day zero uses total miles instead of dividing by zero.
         /// </summary>
-        private int CurrentAvegagePerDay => this.CurrentMilesUsed / Math.Max(this.DaysOnLease, 1);
+        private int CurrentAveragePerDay => this.CurrentMilesUsed / Math.Max(this.DaysOnLease, 1);
 
         private int CurrentAveragePerMonth => this.CurrentMilesUsed / Math.Max(this.MonthsInLease, 1);
 
@@ -45,7 +45,7 @@ namespace LeaseMiles.Common.Classes
         /// Extrapolates the truncated daily average over the whole term; negative when miles are
         /// under allowance.
         /// </summary>
-        private int ProjectedTotalMiles => this.CurrentAvegagePerDay * this.LeaseTotalDays;
+        private int ProjectedTotalMiles => this.CurrentAveragePerDay * this.LeaseTotalDays;
 
         private int ProjectedExcessMiles => this.ProjectedTotalMiles - this.LeaseTotalMiles;
 
@@ -75,13 +75,13 @@ namespace LeaseMiles.Common.Classes
                        {
                            Lease = currentLease,
                            SafeReading = this.SafeReading,
-                           CurrentMilesPerDay = this.CurrentAvegagePerDay,
+                           CurrentMilesPerDay = this.CurrentAveragePerDay,
                            SafeMilesPerDay = this.LeaseTotalMiles / this.LeaseTotalDays,
                            CurrentMilesPerMonth = this.CurrentAveragePerMonth,
                            SafeMilesPerMonth = this.LeaseTotalMiles / this.lease.Length,
                            ExcessMiles = this.ProjectedExcessMiles,
                            OverageCharges = Math.Max(decimal.Zero, this.ProjectedExcessCharge),
-                           UnusedDaily = this.CurrentAvegagePerDay - this.SafeMilesPerDay,
+                           UnusedDaily = this.CurrentAveragePerDay - this.SafeMilesPerDay,
                            ReserveForOverage = Math.Max(decimal.Zero, this.ProjectedExcessCharge / Math.Max(this.DaysRemaining, 1)),
                            DaysOnLease = this.DaysOnLease,
                            DaysRemaining = this.DaysRemaining

@@ -12,10 +12,9 @@ namespace LeaseMiles.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is decimal doubleValue)
+            if (value is decimal amount)
             {
-                string text = string.Format("{0:C}{1}", doubleValue, parameter);
-                return text;
+                return string.Format("{0:C}{1}", amount, parameter);
             }
             else
             {
@@ -25,15 +24,14 @@ namespace LeaseMiles.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is string)
+            if (value is string text)
             {
-                string val = value as string;
                 // Keeps only digits and the current culture's currency decimal separator before
                 // parsing: "$1,234.50" gives 1234.50. The sign is dropped, and text that does not
                 // parse gives 0.
                 var format = NumberFormatInfo.CurrentInfo;
-                val = Regex.Replace(val, $"[^0-9{Regex.Escape(format.CurrencyDecimalSeparator)}]+", "");
-                return decimal.TryParse(val, NumberStyles.Currency, format, out decimal result) ? result : 0.0M;
+                text = Regex.Replace(text, $"[^0-9{Regex.Escape(format.CurrencyDecimalSeparator)}]+", "");
+                return decimal.TryParse(text, NumberStyles.Currency, format, out decimal result) ? result : 0.0M;
             }
             else
             {

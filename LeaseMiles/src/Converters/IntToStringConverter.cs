@@ -29,22 +29,21 @@ namespace LeaseMiles.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (!(value is string))
+            if (!(value is string text))
                 return 0;
 
-            string value1 = value as string;
             // Strips everything but digits and the current culture's decimal separator, then cuts
             // at that separator: "1,234.9 mi" gives 1234. A minus sign is lost, and text that does
             // not parse gives 0.
             string separator = NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-            value1 = Regex.Replace(value1, $"[^0-9{Regex.Escape(separator)}]+", "");
+            text = Regex.Replace(text, $"[^0-9{Regex.Escape(separator)}]+", "");
 
-            int index = value1.IndexOf(separator, StringComparison.Ordinal);
+            int index = text.IndexOf(separator, StringComparison.Ordinal);
 
             if (index >= 0)
-                value1 = value1.Substring(0, index);
+                text = text.Substring(0, index);
 
-            return int.TryParse(value1, out int result) ? result : 0;
+            return int.TryParse(text, out int result) ? result : 0;
         }
     }
 }

@@ -14,9 +14,8 @@ namespace LeaseMiles.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is LeaseDetail)
+            if (value is LeaseDetail detail)
             {
-                LeaseDetail value1 = value as LeaseDetail;
                 Color result = Color.Gray;
 
                 // A parameter that is not a boxed int becomes null and matches no case, leaving
@@ -24,13 +23,13 @@ namespace LeaseMiles.Converters
                 switch (parameter as int?)
                 {
                     case (int)MilesTypes.Daily:
-                        result = value1.CurrentMilesPerDay <= value1.SafeMilesPerDay ? Color.Green : Color.Red;
+                        result = detail.CurrentMilesPerDay <= detail.SafeMilesPerDay ? Color.Green : Color.Red;
                         break;
                     case (int)MilesTypes.Monthly:
-                        result = value1.CurrentMilesPerMonth <= value1.SafeMilesPerMonth ? Color.Green : Color.Red;
+                        result = detail.CurrentMilesPerMonth <= detail.SafeMilesPerMonth ? Color.Green : Color.Red;
                         break;
                     case (int)MilesTypes.Total:
-                        result = value1.DaysRemaining > 0 ? Color.Gray : Color.Red;
+                        result = detail.DaysRemaining > 0 ? Color.Gray : Color.Red;
                         break;
                     default:
                         break;
@@ -39,7 +38,7 @@ namespace LeaseMiles.Converters
                 // A green daily or monthly figure turns orange when there are excess miles, so
                 // being on pace does not hide a past overrun.
                 if (result == Color.Green
-                    && value1.ExcessMiles > 0)
+                    && detail.ExcessMiles > 0)
                 {
                     result = Color.Orange;
                 }

@@ -14,22 +14,20 @@ namespace LeaseMiles.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (!(value is LeaseDetail))
+            if (!(value is LeaseDetail detail))
                 return "N/A";
-
-            LeaseDetail value1 = value as LeaseDetail;
 
             switch (parameter)
             {
                 case (int)MilesTypes.Daily:
-                    return value1.ExcessMiles > 0 ? "Excess Miles" : "Unused Miles";
+                    return detail.ExcessMiles > 0 ? "Excess Miles" : "Unused Miles";
                 case (int)MilesTypes.Monthly:
                     // A positive UnusedDaily labels the figure "Save Daily".
-                    return value1.UnusedDaily > 0 ? "Save Daily" : "Unused Daily";
+                    return detail.UnusedDaily > 0 ? "Save Daily" : "Unused Daily";
                 case (int)MilesTypes.Total:
                     // Zero days left still reads "Days Remaining"; only a negative count reads
                     // "Over Limit".
-                    return value1.DaysRemaining >= 0 ? "Days Remaining" : "Over Limit";
+                    return detail.DaysRemaining >= 0 ? "Days Remaining" : "Over Limit";
                 default:                    
                     break;
             }

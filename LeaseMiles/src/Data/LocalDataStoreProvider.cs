@@ -79,7 +79,7 @@ namespace LeaseMiles.Data
 
         void LoadLocalDatabase()
         {
-            if ((Application.Current.Properties.ContainsKey(Constant.LocalDatabaseKey)))
+            if (Application.Current.Properties.ContainsKey(Constant.LocalDatabaseKey))
             {
                 leaseDatabase = JsonConvert.DeserializeObject<List<Lease>>(Application.Current.Properties[Constant.LocalDatabaseKey] as string);
             }
@@ -110,14 +110,14 @@ namespace LeaseMiles.Data
 
         async Task SaveLocalDatabase()
         {
-            string list = JsonConvert.SerializeObject(leaseDatabase);
+            string json = JsonConvert.SerializeObject(leaseDatabase);
             if (Application.Current.Properties.ContainsKey(Constant.LocalDatabaseKey))
             {
-                Application.Current.Properties[Constant.LocalDatabaseKey] = list;
+                Application.Current.Properties[Constant.LocalDatabaseKey] = json;
             }
             else
             {
-                Application.Current.Properties.Add(Constant.LocalDatabaseKey, list);
+                Application.Current.Properties.Add(Constant.LocalDatabaseKey, json);
             }
             await Application.Current.SavePropertiesAsync();
 

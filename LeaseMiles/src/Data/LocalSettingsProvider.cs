@@ -14,7 +14,7 @@ namespace LeaseMiles.Data
     {
         public Settings LoadSettings()
         {
-            if ((Application.Current.Properties.ContainsKey(Constant.SettingsKey)))
+            if (Application.Current.Properties.ContainsKey(Constant.SettingsKey))
             {
                 return JsonConvert.DeserializeObject<Settings>(Application.Current.Properties[Constant.SettingsKey] as string);
             }

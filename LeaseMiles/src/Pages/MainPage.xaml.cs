@@ -105,7 +105,7 @@ namespace LeaseMiles.Pages
                     MainTableView.HeaderHeight = 38;
                     break;
                 default:
-                    //DeviceSize.XLarge
+                    //DeviceSize.ExtraLarge
                     MainTableView.HeaderHeight = 40;
                     break;
             }

@@ -131,11 +131,11 @@ namespace LeaseMiles.Pages
 
         private void SelectRowWithName(string name)
         {
-            foreach (var textViewCell in SectionLeases)
+            foreach (var row in SectionLeases)
             {
-                if (textViewCell is TextViewCell)
+                if (row is TextViewCell cell)
                 {
-                    (textViewCell as TextViewCell).Bold = (textViewCell as TextViewCell).Text == name;
+                    cell.Bold = cell.Text == name;
                 }
             }
         }
